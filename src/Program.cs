@@ -19,7 +19,7 @@ namespace _7th_Dragon_III_Text_Extractor
             var textFragments = new List<string>();
             var pointers = new List<uint>();
             // Encoding.Unicode makes ReadChars decode the text as UTF-16 little-endian.
-            var reader = new BinaryReader(File.Open(inFile, FileMode.Open), Encoding.Unicode);
+            using var reader = new BinaryReader(File.Open(inFile, FileMode.Open), Encoding.Unicode);
             uint position = 0;
             uint pointerTableBase = reader.ReadUInt32();
             uint pointerTableEnd = reader.ReadUInt32();
